@@ -1,0 +1,48 @@
+using System;
+using System.Web;
+using System.Web.UI;
+
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Inventory.Audits
+{
+    public class StockAuditViewer : Welririx.UI.Web.Controls.InfoViewerPage
+    {
+
+        #region Welririx UI Controls
+        protected Welririx.UI.Web.Controls.EditBox ebPartDescription;
+        protected Welririx.UI.Web.Controls.EditBox ebPartNumber;
+        protected Welririx.UI.Web.Controls.TabPane tpADTInfoViewer;
+        protected Welririx.UI.Web.Controls.NavigationBar nbStockAuditViewer;
+        protected Welririx.UI.Web.Controls.EditBox ebStockLocation;
+        protected Welririx.UI.Web.Controls.EditBox ebStockArea;
+        protected Welririx.UI.Web.Controls.EditBox ebAuditNumber;
+        protected Welririx.UI.Web.Controls.EditBox edScheduled;
+        protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
+
+        #endregion
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+
+        #region Web Form Designer generated code
+        override protected void OnInit(EventArgs e)
+        {
+            // CODEGEN: This call is required by the ASP.NET Web Form Designer.
+            InitializeComponent();
+            base.OnInit(e);
+        }
+
+        /// <summary>
+        ///		Required method for Designer support - do not modify
+        ///		the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+        #endregion
+    }
+}

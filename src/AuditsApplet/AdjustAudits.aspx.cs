@@ -5,7 +5,6 @@ using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.DB;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Messaging;
 
 using Welririx.UI.Web.Controls;
 

@@ -3,7 +3,6 @@ using System;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
-using Welririx.ExceptionHandling;
 using Welririx.Core.Data;
 using Welririx.Core.Data.DB;
 using Welririx.Core.Data.Paging;

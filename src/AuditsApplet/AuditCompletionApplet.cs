@@ -7,7 +7,6 @@ using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.DB;
 using Welririx.Core.Data.Paging;
-using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

@@ -4,7 +4,6 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Data.DB;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Messaging;
 
 using Welririx.UI.Web.Controls;
 

@@ -8,9 +8,7 @@ using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Query;
 using Welririx.Inventory;
-using Welririx.Inventory.Query;
 
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

@@ -791,14 +791,16 @@ namespace Welririx.Inventory.Audits
                 //Add status Open and Closed
                 String propName = "StockAudit.Status";
 
-                query.Add(new IDOperativeByCommonID(compDbName, propName, ComparisonOperator.EqualTo, "O"));
-                query.Add(new IDOperativeByCommonID(compDbName, propName, ComparisonOperator.EqualTo, "C"));
+                var statuses = new DBOperativeCollection();
+                statuses.Add(new IDOperativeByCommonID(compDbName, propName, ComparisonOperator.EqualTo, "O"));
+                statuses.Add(new IDOperativeByCommonID(compDbName, propName, ComparisonOperator.EqualTo, "C"));
+                query.Add(new IDOpNestCollection(statuses, Concatinator.And, Concatinator.Or));
                 
 
                 //add count quantity = quantity on hand
                 propName = "StockAudit.CountQuantity";
 
-                query.Add(new IDOperativeByCommonID(compDbName, propName, ComparisonOperator.EqualTo, new IDOperativeByCommonID(compDbName, "StockAudit.QuantityOnHand")));
+                query.Add(new IDOperativeByCommonID(compDbName, propName, ComparisonOperator.NotEqualTo, new IDOperativeByCommonID(compDbName, "StockAudit.QuantityOnHand")));
                 
                 res += PerformSearch(query,false);
 

@@ -54,5 +54,11 @@ namespace Welririx.Inventory.Tests
         {
             Assert.Contains(line, Host.Output);
         }
+
+        /// <summary>The last line shown that starts so.</summary>
+        protected string Last(string start)
+        {
+            return Host.Output.FindLast(l => l.StartsWith(start));
+        }
     }
 }

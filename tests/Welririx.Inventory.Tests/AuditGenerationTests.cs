@@ -1,0 +1,69 @@
+using Xunit;
+
+namespace Welririx.Inventory.Tests
+{
+    /// <summary>
+    /// Audit generation: stock items searched, audits generated, the summary page and restart.
+    /// </summary>
+    public class AuditGenerationTests : Database
+    {
+        private const string m_GRID = "gdAuditGenerateLookup";
+
+        public AuditGenerationTests()
+        {
+            Host.Start("Welririx.Inventory.Audits.AuditGenerationApplet");
+        }
+
+        private static long NewAudits(int stockKey)
+        {
+            return (long)Scalar("SELECT COUNT(*) FROM inventory.stkadt WHERE adtno > 8 AND status = 'O' AND stkkey = " + stockKey);
+        }
+
+        [Fact]
+        public void GeneratesSelectedAndListsAreasWithoutAccess()
+        {
+            Host.Invoke("PerformSearch");
+            Host.Select(m_GRID, 1, 3);
+            Host.Invoke("GenerateSelected");
+            AssertShown("VIEW Inventory/Audits/PostAuditGeneration.aspx");
+            AssertShown("  ttFinishMsg: 1 audit(s) generated.");
+            AssertShown("  lbNoSAPermission = These are the list of stock areas, which you do not have access to: <br />WEST");
+            Assert.Equal(1L, NewAudits(2));
+            Assert.Equal(0L, NewAudits(4));
+            Assert.Equal(50.0, Scalar("SELECT qtyonhand FROM inventory.stkadt WHERE adtno = 9"));
+
+            Host.Invoke("RestartProcess");
+            Assert.Equal("VIEW Inventory/Audits/AuditScheduleLookup.ascx", Last("VIEW"));
+        }
+
+        [Fact]
+        public void GeneratesAllThroughADateInAStockArea()
+        {
+            Host.SetValue("cbGenerateThrough", true);
+            Host.Invoke("PerformSearch");
+            AssertShown("VALIDATION AuditScheduleLookup_ebGenerateThroughDate: Enter a date.");
+            AssertShown("VALIDATION AuditScheduleLookup_ebStockArea: Enter a stock area.");
+
+            Host.SetValue("ebGenerateThroughDate", "2026-12-31");
+            Host.SetValue("ebStockArea", "EAST");
+            Host.Invoke("PerformSearch");
+            Host.Invoke("GenerateAll");
+            AssertShown("  ttFinishMsg: 2 audit(s) generated.");
+            Assert.Equal(1L, NewAudits(3));
+            Assert.Equal(1L, NewAudits(5));
+            Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM inventory.stkadt WHERE adtno > 8"));
+        }
+
+        [Fact]
+        public void GenerateThroughLeavesOutItemsItsCriteriaEventRefuses()
+        {
+            Scalar("UPDATE inventory.stkinfo SET adtcritfrmla = 90 WHERE stkkey = 5");
+            Host.SetValue("cbGenerateThrough", true);
+            Host.SetValue("ebGenerateThroughDate", "2026-12-31");
+            Host.SetValue("ebStockArea", "EAST");
+            Host.Invoke("PerformSearch");
+            Assert.Contains(Host.Output, l => l.StartsWith("    [0] 3 |"));
+            Assert.DoesNotContain(Host.Output, l => l.StartsWith("    [1]"));
+        }
+    }
+}

@@ -1,3 +1,6 @@
+using System;
+using Welririx.Core;
+using Welririx.Core.AccessControl;
 using Xunit;
 
 namespace Welririx.Inventory.Tests
@@ -55,15 +58,23 @@ namespace Welririx.Inventory.Tests
         }
 
         [Fact]
-        public void GenerateThroughLeavesOutItemsItsCriteriaEventRefuses()
+        public void GenerateThroughKeepsWhatTheCriteriaEventAnswers()
         {
-            Scalar("UPDATE inventory.stkinfo SET adtcritfrmla = 90 WHERE stkkey = 5");
+            ServerApplication.RegisterSpecificEvent(90, (IAccessUserBase user, ref object value, object[] args) =>
+            {
+                value = ((DateTime)args[0]).Year > 2026 && ((IStockInformation)args[1]).StockInformationKey == 5;
+                return Result.Success;
+            });
+            Scalar("UPDATE inventory.stkinfo SET adtcritfrmla = 90 WHERE stkkey = 5; UPDATE inventory.stkinfo SET adtcritfrmla = 91 WHERE stkkey = 3");
             Host.SetValue("cbGenerateThrough", true);
-            Host.SetValue("ebGenerateThroughDate", "2026-12-31");
             Host.SetValue("ebStockArea", "EAST");
+            Host.SetValue("ebGenerateThroughDate", "2026-12-31");
             Host.Invoke("PerformSearch");
-            Assert.Contains(Host.Output, l => l.StartsWith("    [0] 3 |"));
-            Assert.DoesNotContain(Host.Output, l => l.StartsWith("    [1]"));
+            Assert.Equal("  gdAuditGenerateLookup: Stock key | Part | Description | Area | Location | Criteria", Host.Output[Host.Output.Count - 1]);
+
+            Host.SetValue("ebGenerateThroughDate", "2027-01-31");
+            Host.Invoke("PerformSearch");
+            Assert.Equal("    [0] 5 | P-100 | Hex bolt M8 | EAST | B-02 | 90", Host.Output[Host.Output.Count - 1]);
         }
     }
 }

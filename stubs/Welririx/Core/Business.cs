@@ -90,6 +90,15 @@ namespace Welririx.Core.Business
             table = res.IsSuccess && ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
             return res;
         }
+
+        /// <summary>Runs a query for one row; NoDataFound (and no row) when it returns none.</summary>
+        protected Result LoadRow(string sql, out DataRow row, params object[] parameters)
+        {
+            DataTable table;
+            Result res = ExecSQL(sql, out table, parameters);
+            row = table.Rows.Count > 0 ? table.Rows[0] : null;
+            return res.IsSuccess && row == null ? Result.NoDataFound : res;
+        }
     }
 
     /// <summary>The components of an applet by their ids.</summary>

@@ -17,14 +17,11 @@ namespace Welririx.Inventory
         /// </summary>
         public Result Load()
         {
-            DataTable table;
-            Result res = ExecSQL("SELECT prtdesc FROM inventory.part WHERE prtno = @p0", out table, PartNumber);
+            DataRow row;
+            Result res = LoadRow("SELECT prtdesc FROM inventory.part WHERE prtno = @p0", out row, PartNumber);
 
-            if (res.IsSuccess && table.Rows.Count == 0)
-                return Result.NoDataFound;
-
-            if (res.IsSuccess)
-                Description = table.Rows[0]["prtdesc"].ToString();
+            if (row != null)
+                Description = row["prtdesc"].ToString();
 
             return res;
         }

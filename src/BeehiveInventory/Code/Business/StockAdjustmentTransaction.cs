@@ -29,15 +29,11 @@ namespace Welririx.Inventory
         /// </summary>
         public Result LoadByKey()
         {
-            DataTable table;
-            Result res = ExecSQL("SELECT * FROM inventory.adjtrn WHERE trnno = @p0", out table, TransactionNumber);
+            DataRow row;
+            Result res = LoadRow("SELECT * FROM inventory.adjtrn WHERE trnno = @p0", out row, TransactionNumber);
 
-            if (res.IsSuccess && table.Rows.Count == 0)
-                return Result.NoDataFound;
-
-            if (res.IsSuccess)
+            if (row != null)
             {
-                DataRow row = table.Rows[0];
                 AuditKey = (int)row["adtno"];
                 StockInformationKey = (int)row["stkkey"];
                 Quantity = Converter.CastToDouble(row["qty"]);

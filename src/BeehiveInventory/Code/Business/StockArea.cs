@@ -20,10 +20,8 @@ namespace Welririx.Inventory
         /// </summary>
         public Result LoadByID()
         {
-            DataTable table;
-            Result res = ExecSQL("SELECT 1 FROM inventory.stkarea WHERE stkarea = @p0 AND isdeleted = @p1", out table, Area, IsDeleted);
-
-            return res.IsSuccess && table.Rows.Count == 0 ? Result.NoDataFound : res;
+            DataRow row;
+            return LoadRow("SELECT 1 FROM inventory.stkarea WHERE stkarea = @p0 AND isdeleted = @p1", out row, Area, IsDeleted);
         }
 
         /// <summary>

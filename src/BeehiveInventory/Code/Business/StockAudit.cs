@@ -60,15 +60,11 @@ namespace Welririx.Inventory
         /// </summary>
         public Result LoadByKey()
         {
-            DataTable table;
-            Result res = ExecSQL("SELECT * FROM inventory.stkadt WHERE adtno = @p0", out table, AuditKey);
+            DataRow row;
+            Result res = LoadRow("SELECT * FROM inventory.stkadt WHERE adtno = @p0", out row, AuditKey);
 
-            if (res.IsSuccess && table.Rows.Count == 0)
-                return Result.NoDataFound;
-
-            if (res.IsSuccess)
+            if (row != null)
             {
-                DataRow row = table.Rows[0];
                 Status = (Status)row["status"].ToString()[0];
                 StockArea.StockArea = row["stkarea"].ToString();
                 StockInformation.StockInformationKey = (int)row["stkkey"];

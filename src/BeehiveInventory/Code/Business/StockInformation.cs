@@ -25,15 +25,10 @@ namespace Welririx.Inventory
         /// </summary>
         public Result LoadByKey()
         {
-            DataTable table;
-            Result res = ExecSQL("SELECT * FROM inventory.stkinfo WHERE stkkey = @p0", out table, StockInformationKey);
+            Result res = LoadRow("SELECT * FROM inventory.stkinfo WHERE stkkey = @p0", out m_row, StockInformationKey);
 
-            if (res.IsSuccess && table.Rows.Count == 0)
-                return Result.NoDataFound;
-
-            if (res.IsSuccess)
+            if (m_row != null)
             {
-                m_row = table.Rows[0];
                 StockLocation.LocationName = m_row["locname"].ToString();
                 PartCatalog.PartNumber = m_row["prtno"].ToString();
                 res = PartCatalog.Load();

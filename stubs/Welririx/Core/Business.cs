@@ -122,7 +122,5 @@ namespace Welririx.Core.Business
             m_items.Clear();
             return Result.Success;
         }
-
-        public IEnumerable<KeyValuePair<string, object>> Items { get { return m_items; } }
     }
 }

@@ -16,7 +16,6 @@ namespace Welririx.Core
         public long Code { get; private set; }
         public ResultSeverity Severity { get; private set; }
         public string Description { get; private set; }
-        public Exception Exception { get; private set; }
 
         public bool IsSuccess { get { return Severity == ResultSeverity.Information || Severity == ResultSeverity.Warning; } }
         public bool HasFailed { get { return !IsSuccess; } }
@@ -32,7 +31,6 @@ namespace Welririx.Core
             Code = code;
             Severity = severity;
             Description = exception == null ? description : description + ": " + exception.Message;
-            Exception = exception;
         }
 
         /// <summary>Keeps the more severe of two results, the left one on a tie.</summary>
@@ -41,11 +39,6 @@ namespace Welririx.Core
             if (a == null) return b;
             if (b == null) return a;
             return b.Severity > a.Severity ? b : a;
-        }
-
-        public override string ToString()
-        {
-            return Severity + " " + Code + ": " + Description;
         }
     }
 }

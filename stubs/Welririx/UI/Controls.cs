@@ -121,8 +121,6 @@ namespace Welririx.UI.Web.Controls
 
     public class MenuCommandCollection : CollectionBase
     {
-        public MenuCommand this[int index] { get { return (MenuCommand)List[index]; } }
-
         public void Add(MenuCommand command)
         {
             List.Add(command);

@@ -20,15 +20,6 @@ namespace Welririx.Inventory.Tests
             Host.Select(m_GRID, rows);
         }
 
-        private void Adjust(string command, string costMethod, string unitCost)
-        {
-            Host.Invoke(command);
-            Assert.Equal("Welririx.Inventory.Audits.AdjustAuditsApplet", Host.Current.GetType().FullName);
-            Host.SetValue("rbUnitCost", costMethod);
-            Host.SetValue("ebUnitCost", unitCost);
-            Host.Invoke("SaveAdjustment");
-        }
-
         [Fact]
         public void SearchesByCriteriaAndRequiringAdjustment()
         {

@@ -12,14 +12,6 @@ namespace Welririx.Inventory.Tests
             Host.Start("Welririx.Inventory.Audits.AuditInfoViewerApplet", auditKey);
         }
 
-        private void Adjust(string command, string costMethod, string unitCost)
-        {
-            Host.Invoke(command);
-            Host.SetValue("rbUnitCost", costMethod);
-            Host.SetValue("ebUnitCost", unitCost);
-            Host.Invoke("SaveAdjustment");
-        }
-
         private string Actions()
         {
             return Last("  btnAction: ");

@@ -55,6 +55,16 @@ namespace Welririx.Inventory.Tests
             Assert.Contains(line, Host.Output);
         }
 
+        /// <summary>Runs the command that opens the adjustment dialog, fills it in and saves.</summary>
+        protected void Adjust(string command, string costMethod, string unitCost)
+        {
+            Host.Invoke(command);
+            Assert.Equal("Welririx.Inventory.Audits.AdjustAuditsApplet", Host.Current.GetType().FullName);
+            Host.SetValue("rbUnitCost", costMethod);
+            Host.SetValue("ebUnitCost", unitCost);
+            Host.Invoke("SaveAdjustment");
+        }
+
         /// <summary>The last line shown that starts so.</summary>
         protected string Last(string start)
         {

@@ -81,6 +81,7 @@ namespace Welririx.Inventory.Audits
           IStockAudit audit;
           string stUpdateSucess;
           string stCompletedAudit;
+          Result resAllRows = Result.Success;
           // Go through updated rows and save the info in database
           foreach (GridState.GridRow row in gdState.UpdatedRows)
           {
@@ -104,9 +105,6 @@ namespace Welririx.Inventory.Audits
 
               if ( res.IsSuccess && !res.IsNoDataFound )
               {
-                  // Start transaction and update the database
-                  audit.BeginTransaction("CompleteAudit");
-
                   // Set the completed date time
                   audit.CompletedDateTime = DateTime.Parse(row.Cells["StockAudit.CompletedDateTime"].Value.ToString());
 
@@ -116,6 +114,8 @@ namespace Welririx.Inventory.Audits
                   //Set the hours
                   audit.CompletionHours = Double.Parse(row.Cells["StockAudit.CompletionHours"].Value.ToString());
 
+                  // Start transaction and update the database
+                  audit.BeginTransaction("CompleteAudit");
                   res = audit.Update();
                   if (res.IsSuccess)
                   {
@@ -136,6 +136,8 @@ namespace Welririx.Inventory.Audits
                   {
                       audit.RollBackTransaction("CompleteAudit");
                   }
+                  // Keep a failed row's result: the next row sets res anew
+                  resAllRows += res;
               }
               else
               {
@@ -146,6 +148,7 @@ namespace Welririx.Inventory.Audits
                   break;
               }
           }
+          res += resAllRows;
       }
       
       return res;

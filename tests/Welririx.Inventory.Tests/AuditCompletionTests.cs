@@ -53,6 +53,19 @@ namespace Welririx.Inventory.Tests
         }
 
         [Fact]
+        public void ARowTheDatabaseRefusesIsShownWhenALaterRowSaves()
+        {
+            Scalar("ALTER TABLE inventory.stkadt ADD CHECK (cmplthrs < 24)");
+            Host.Edit(m_GRID, 0, "StockAudit.CountQuantity", "97");
+            Host.Edit(m_GRID, 0, "StockAudit.CompletedDateTime", "2026-12-10 15:00");
+            Host.Edit(m_GRID, 0, "StockAudit.CompletionHours", "30");
+            Count(2, "E100");
+            Assert.Contains(Host.Output, l => l.StartsWith("ERROR "));
+            Assert.Equal(System.DBNull.Value, Scalar("SELECT cntqty FROM inventory.stkadt WHERE adtno = 1"));
+            Assert.Equal(97.0, Scalar("SELECT cntqty FROM inventory.stkadt WHERE adtno = 3"));
+        }
+
+        [Fact]
         public void ZoomsToTheSelectedAuditAndSearchesOnReturn()
         {
             Host.Select(m_GRID, 1);

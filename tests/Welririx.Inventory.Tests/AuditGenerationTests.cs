@@ -25,12 +25,13 @@ namespace Welririx.Inventory.Tests
         [Fact]
         public void GeneratesSelectedAndListsAreasWithoutAccess()
         {
+            Scalar("INSERT INTO inventory.stkarea VALUES ('<b>N</b>', '', 0); INSERT INTO inventory.stkinfo (prtno, stkarea) VALUES ('P-300', '<b>N</b>')");
             Host.Invoke("PerformSearch");
-            Host.Select(m_GRID, 1, 3);
+            Host.Select(m_GRID, 1, 3, 5);
             Host.Invoke("GenerateSelected");
             AssertShown("VIEW Inventory/Audits/PostAuditGeneration.aspx");
             AssertShown("  ttFinishMsg: 1 audit(s) generated.");
-            AssertShown("  lbNoSAPermission = These are the list of stock areas, which you do not have access to: <br />WEST");
+            AssertShown("  lbNoSAPermission = These are the list of stock areas, which you do not have access to: <br />WEST<br />&lt;b&gt;N&lt;/b&gt;");
             Assert.Equal(1L, NewAudits(2));
             Assert.Equal(0L, NewAudits(4));
             Assert.Equal(50.0, Scalar("SELECT qtyonhand FROM inventory.stkadt WHERE adtno = 9"));

@@ -108,7 +108,7 @@ namespace Welririx.Inventory.Audits
 
                         foreach (string sSA in alNoSA)
                         {
-                            sDisplay += sSA;
+                            sDisplay += System.Web.HttpUtility.HtmlEncode(sSA);
                             iHeight += 24;
                             lbDisplay.Height = System.Web.UI.WebControls.Unit.Pixel(iHeight);
 

@@ -25,9 +25,9 @@ namespace Welririx.Inventory.Tests
         [Fact]
         public void GeneratesSelectedAndListsAreasWithoutAccess()
         {
-            Scalar("INSERT INTO inventory.stkarea VALUES ('<b>N</b>', '', 0); INSERT INTO inventory.stkinfo (prtno, stkarea) VALUES ('P-300', '<b>N</b>')");
+            Scalar("INSERT INTO inventory.stkarea VALUES ('<b>N</b>', '', 0); INSERT INTO inventory.stkinfo (prtno, stkarea) VALUES ('P-300', '<b>N</b>'), ('P-400', '<b>N</b>')");
             Host.Invoke("PerformSearch");
-            Host.Select(m_GRID, 1, 3, 5);
+            Host.Select(m_GRID, 1, 3, 5, 6);
             Host.Invoke("GenerateSelected");
             AssertShown("VIEW Inventory/Audits/PostAuditGeneration.aspx");
             AssertShown("  ttFinishMsg: 1 audit(s) generated.");

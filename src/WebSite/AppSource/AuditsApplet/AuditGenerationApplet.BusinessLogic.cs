@@ -80,7 +80,7 @@ namespace Welririx.Inventory.Audits
                 if (this.VContext.Page.ViewPage == "PostAuditGeneration.aspx")
                 {
                     ArrayList alNoSA = (ArrayList)this.GetStateValue("NoSAPermission");
-                    int iGenerateCount = (int)this.GetStateValue("GenerateCount") - alNoSA.Count;
+                    int iGenerateCount = (int)this.GetStateValue("GenerateCount");
 
                     TextTemplate oFinishMsg = (TextTemplate)this.FindControl("ttFinishMsg");
                     if (iGenerateCount > 0)
@@ -141,6 +141,7 @@ namespace Welririx.Inventory.Audits
         {
             Result oResult = Result.Success;
             ArrayList alNoSA = new ArrayList();
+            int iGenerated = 0;
             
             string CtrlName = this.GetDecoratedName("gdAuditGenerateLookup");
 
@@ -177,6 +178,7 @@ namespace Welririx.Inventory.Audits
                             if (HaveStockAreaAccRight(oStockAudit.StockArea.StockArea))
                             {
                                 oResult = oStockAudit.Add();
+                                iGenerated++;
                             }
                             else
                             {
@@ -198,7 +200,7 @@ namespace Welririx.Inventory.Audits
                             if (oResult.IsSuccess)
                             {
                                 this.SaveStateValue("StockInfoCount", iCount);
-                                this.SaveStateValue("GenerateCount", GridState.Data.Table.Rows.Count);
+                                this.SaveStateValue("GenerateCount", iGenerated);
                                 this.SaveStateValue("StockArea", oStockAudit.StockArea.StockArea);
                                 this.SaveStateValue("NoSAPermission", alNoSA);
                                 oResult = SetViewPage(this.PagePath + "/PostAuditGeneration.aspx");
@@ -225,6 +227,7 @@ namespace Welririx.Inventory.Audits
         {
             Result oResult = Result.Success;
             ArrayList alNoSA = new ArrayList();
+            int iGenerated = 0;
 
             string CtrlName = this.GetDecoratedName("gdAuditGenerateLookup");
 
@@ -255,6 +258,7 @@ namespace Welririx.Inventory.Audits
                             if (HaveStockAreaAccRight(oStockAudit.StockArea.StockArea))
                             {
                                 oResult = oStockAudit.Add();
+                                iGenerated++;
                             }
                             else
                             {
@@ -276,7 +280,7 @@ namespace Welririx.Inventory.Audits
                             if (oResult.IsSuccess)
                             {
                                 this.SaveStateValue("StockInfoCount", GridState.SelectedRows.Count);
-                                this.SaveStateValue("GenerateCount", GridState.SelectedRows.Count);
+                                this.SaveStateValue("GenerateCount", iGenerated);
                                 this.SaveStateValue("StockArea", oStockAudit.StockArea.StockArea);
                                 this.SaveStateValue("NoSAPermission", alNoSA);
                                 oResult = SetViewPage(this.PagePath + "/PostAuditGeneration.aspx");

@@ -87,7 +87,7 @@ namespace Welririx.Inventory.Audits
             {
                 res = base.InitialLoad();
                 Button btAction = (Button)FindControl("btnAction");
-                ((System.Collections.CollectionBase)btAction.ContextMenu).Clear();
+                btAction.ContextMenu.Clear();
                 btAction.ContextMenu.Add(new MenuCommand(LoadLocalString("CancelSelected", new string[] { }),
                     "CancelSelected"));
                 btAction.ContextMenu.Add(new MenuCommand(LoadLocalString("AdjustSelected", new string[] { }),
@@ -622,7 +622,7 @@ namespace Welririx.Inventory.Audits
 
                 if (gState != null)
                 {
-                    int iNumClosed = 0, iNumInvalidStatus = 0; ;
+                    int iNumClosed = 0, iNumInvalidStatus = 0;
                     
 					foreach (GridState.GridRow aRow in gState.SelectedRows)
                     {
@@ -762,7 +762,7 @@ namespace Welririx.Inventory.Audits
         /// </summary>
         public Result ReturnFromStockLocationPopup(params object[] parameters)
         {
-            Welririx.Core.Result res = Welririx.Core.Result.Success;
+            Result res = Result.Success;
 
             if (parameters != null && parameters.Length > 0 && (parameters[0] is bool) == false)
             {
@@ -780,7 +780,7 @@ namespace Welririx.Inventory.Audits
         /// </summary>
         public override Result PerformSearch()
         {
-            Welririx.Core.Result res = Welririx.Core.Result.Success;
+            Result res = Result.Success;
             var query = new DBOperativeCollection();
             var requireAdjustment = (bool)GetControlValueContaining("cbRequiringAdjustment");
             
@@ -818,7 +818,7 @@ namespace Welririx.Inventory.Audits
         /// </summary>
         protected override Result LoadGridData(Welririx.Core.Data.Paging.DataTablePager table, GridState gridState)
         {
-            Welririx.Core.Result res = Welririx.Core.Result.Success;
+            Result res = Result.Success;
 
             // Instantiate a new audit component
             var audit = (IStockAudit)ServerApplication.NewComponent("Welririx.Inventory.StockAudit", null, this.CurrentUser);
@@ -832,7 +832,7 @@ namespace Welririx.Inventory.Audits
             int iAuditKey;
             foreach (System.Data.DataRow dr in table.Rows)
             {
-                if (dr["ADTNO"] != null && dr["ADTNO"] != null && dr["STATUS"].ToString().ToUpper() == "O")
+                if (dr["ADTNO"] != null && dr["STATUS"].ToString().ToUpper() == "O")
                 {
                     audit.Clear();
                     iAuditKey = ServerApplication.GetInt(dr["ADTNO"]);

@@ -66,7 +66,7 @@ namespace Welririx.Inventory.Audits
 		{
 			Result oResult = Result.Success;
 			
-			oResult = base.InitView(false, this.PagePath + "/" + "AuditScheduleLookup.ascx");
+			oResult = base.InitView(false, this.PagePath + "/AuditScheduleLookup.ascx");
 			
 			return oResult;
 		}
@@ -150,8 +150,7 @@ namespace Welririx.Inventory.Audits
             {
                 if (GridState.Data != null)
                 {
-                    int iCount = 0;
-                    iCount = GetStockInfoCount(GridState);
+                    int iCount = GetStockInfoCount(GridState);
 
                     IStockAudit oStockAudit = (IStockAudit)ServerApplication.NewComponent("Welririx.Inventory.StockAudit", null, this.CurrentUser);
                     
@@ -164,9 +163,7 @@ namespace Welririx.Inventory.Audits
 
                         foreach (DataRowView drv in dvp)
                         {
-                            double StkOnHnd = 0.0;
-                            
-                            StkOnHnd = GetQtyOnHand(Converter.CastToInt(drv["STKKEY"]));
+                            double StkOnHnd = GetQtyOnHand(Converter.CastToInt(drv["STKKEY"]));
                             
                             oStockAudit.StockArea.StockArea = drv["STKAREA"].ToString();
                             oStockAudit.StockArea.IsDeleted = 0;
@@ -244,9 +241,7 @@ namespace Welririx.Inventory.Audits
 
                         foreach (GridState.GridRow dgRow in GridState.SelectedRows)
                         {
-                            double StkOnHnd = 0.0;
-
-                            StkOnHnd = GetQtyOnHand(Converter.CastToInt(dgRow.Cells["StockInformation.StockInformationKey"].Value));
+                            double StkOnHnd = GetQtyOnHand(Converter.CastToInt(dgRow.Cells["StockInformation.StockInformationKey"].Value));
 
                             oStockAudit.StockArea.StockArea = dgRow.Cells["StockInformation.StockArea.StockArea"].Value.ToString();
                             oStockAudit.StockArea.IsDeleted = 0;
@@ -335,11 +330,11 @@ namespace Welririx.Inventory.Audits
             {
                 foreach (DataRow drRow in gs.Data.Table.Rows)
                 {
-                    if (iStkKey != Welririx.Core.ServerApplication.GetInt(drRow["STKKEY"])) 
+                    if (iStkKey != ServerApplication.GetInt(drRow["STKKEY"])) 
                     {
                         iCount++;
                     }
-                    iStkKey = Welririx.Core.ServerApplication.GetInt(drRow["STKKEY"]);
+                    iStkKey = ServerApplication.GetInt(drRow["STKKEY"]);
                 }
             }
             return iCount;

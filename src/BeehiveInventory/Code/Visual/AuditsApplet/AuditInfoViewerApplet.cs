@@ -45,7 +45,7 @@ namespace Welririx.Inventory.Audits
                         {
                             CompList.Add(stockAudit, m_STOCKAUDIT);
 
-                            stockAudit.AddedBy = ((IAccessUserBase)CurrentUser).Employee.ToString();
+                            stockAudit.AddedBy = CurrentUser.Employee.ToString();
                             stockAudit.AddedDateTime = DateTime.Now;
                         }
                     }
@@ -129,10 +129,8 @@ namespace Welririx.Inventory.Audits
                 StockAuditViewer viewer = (StockAuditViewer)VContext.Page;
                 Welririx.UI.Web.Controls.TabPane tpADTInfoViewer = (Welririx.UI.Web.Controls.TabPane)viewer.FindControl("tpADTInfoViewer");
 
-                foreach (System.Web.UI.Control temp in tpADTInfoViewer.Controls)
+                foreach (Welririx.UI.Web.Controls.TabPage current in tpADTInfoViewer.Controls)
                 {
-                    Welririx.UI.Web.Controls.TabPage current = (Welririx.UI.Web.Controls.TabPage)temp;
-
                     if (current.Moniker == VContext.Moniker.MonikerName)
                     {
                         current.AppletId = VContext.InstanceId;
@@ -367,7 +365,7 @@ namespace Welririx.Inventory.Audits
         {
             string key = GetControlValueContaining(VContext.SourceID).ToString();
 
-            return CallChildApplet("Welririx.Inventory.Setup.PartPopupApplet", new Welririx.UI.Web.Events.EventDelegate(ReturnFromPartPopup), key);
+            return CallChildApplet("Welririx.Inventory.Setup.PartPopupApplet", new EventDelegate(ReturnFromPartPopup), key);
         }
 
         /// <summary>

@@ -686,11 +686,11 @@ namespace Welririx.Inventory.Audits
 
         public Result OpenPartPopup()
         {
-            String sSourceID = GetControlValueContaining(VContext.SourceID).ToString();
+            String sPartNumber = GetControlValueContaining(VContext.SourceID).ToString();
 
             // Call the Part Number Popup Applet
             return CallChildApplet("Welririx.Inventory.Setup.PartPopupApplet",
-            new EventDelegate(this.ReturnFromPartPopup), new object[] { sSourceID });
+            new EventDelegate(this.ReturnFromPartPopup), new object[] { sPartNumber });
         }
 
         
@@ -716,11 +716,11 @@ namespace Welririx.Inventory.Audits
         /// </summary>
         public Result OpenStockAreaPopup()
         {
-            object sSourceID = GetControlValueContaining("ebStockArea");
+            object objStockArea = GetControlValueContaining("ebStockArea");
 
             return CallChildApplet("Welririx.Inventory.Setup.StockAreaPopupApplet",
             new EventDelegate(this.ReturnFromStockAreaPopup), 
-                                   new object[] { sSourceID.CastToString() });
+                                   new object[] { objStockArea.CastToString() });
         }
 
         /// <summary>

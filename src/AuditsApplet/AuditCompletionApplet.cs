@@ -79,7 +79,7 @@ namespace Welririx.Inventory.Audits
       if (gdState != null && gdState.UpdatedRows.Count > 0)
       {
           IStockAudit audit;
-          string stUpdateSucess;
+          string stInvalidEmployee;
           string stCompletedAudit;
           Result resAllRows = Result.Success;
           // Go through updated rows and save the info in database
@@ -141,10 +141,10 @@ namespace Welririx.Inventory.Audits
               }
               else
               {
-                  stUpdateSucess = "InvalidEmployee";
-                  res += base.LoadLocalString(ref stUpdateSucess, stUpdateSucess,
+                  stInvalidEmployee = "InvalidEmployee";
+                  res += base.LoadLocalString(ref stInvalidEmployee, stInvalidEmployee,
                                               new string[] { audit.CompletedBy.EmployeeID });
-                  res += base.OpenMessageBox(stUpdateSucess);
+                  res += base.OpenMessageBox(stInvalidEmployee);
                   break;
               }
           }

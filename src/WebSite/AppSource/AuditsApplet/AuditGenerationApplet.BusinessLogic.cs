@@ -521,8 +521,8 @@ namespace Welririx.Inventory.Audits
             {
                 string sData = parameters[0].ToString();
 
-                string ebPartNo = this.GetDecoratedName("ebStockArea");
-                oResult += this.SetControlValue(ebPartNo, sData);
+                string ebStockArea = this.GetDecoratedName("ebStockArea");
+                oResult += this.SetControlValue(ebStockArea, sData);
             }
 
             return oResult;
@@ -555,7 +555,7 @@ namespace Welririx.Inventory.Audits
         public bool HaveStockAreaAccRight(string sSA)
         {
             Result oResult = Result.Success;
-            bool iRet = false;
+            bool bRet = false;
 
             IStockArea oStkArea = (IStockArea)this.NewComponent("Welririx.Inventory.StockArea");
             oStkArea.StockArea = sSA;
@@ -569,10 +569,10 @@ namespace Welririx.Inventory.Audits
 
             if (oResult.IsSuccess && !oResult.IsNoDataFound && this.CurrentUser.HasAccess(AccessList))
             {
-                iRet = true;
+                bRet = true;
             }
 
-            return iRet;
+            return bRet;
         }
 
     }
